@@ -1,0 +1,11 @@
+namespace Microsoft.DVP.Configuration.Applications
+{
+    public enum OfficeApplication
+    {
+        HomeAndStudent,
+        HomeAndBusiness,
+        Professional,
+        HomeAndMore,
+        Office365
+    }
+}

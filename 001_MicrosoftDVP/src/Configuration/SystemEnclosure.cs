@@ -1,0 +1,8 @@
+namespace Microsoft.DVP.Configuration
+{
+    public class SystemEnclosure
+    {
+        public bool IsMobileSystem { get; set; }
+
+    } //class SystemEnclosure
+}
