@@ -464,10 +464,10 @@ namespace Microsoft.DVP.DeviceConfiguration.Tests
 
             // Get a list of each app state
             // For each of these, we can deal or ignore as they don't count
-            WriteTaskAppCategoryThatDoesntCount(tc, ThirdPartyDeskItems.Where(x => x.AppType == ApplicationType.ContentFile).ToList(), "content file");
-            WriteTaskAppCategoryThatDoesntCount(tc, ThirdPartyDeskItems.Where(x => x.AppType == ApplicationType.ShellLink).ToList(), "shell link");
-            WriteTaskAppCategoryThatDoesntCount(tc, ThirdPartyDeskItems.Where(x => x.AppType == ApplicationType.UnknownLink).ToList(), "unknown");
-            WriteTaskAppCategoryThatDoesntCount(tc, ThirdPartyDeskItems.Where(x => x.AppType == ApplicationType.UWPApp).ToList(), "UWP");
+            WriteDesktopAppCategoryThatDoesntCount(tc, ThirdPartyDeskItems.Where(x => x.AppType == ApplicationType.ContentFile).ToList(), "content file");
+            WriteDesktopAppCategoryThatDoesntCount(tc, ThirdPartyDeskItems.Where(x => x.AppType == ApplicationType.ShellLink).ToList(), "shell link");
+            WriteDesktopAppCategoryThatDoesntCount(tc, ThirdPartyDeskItems.Where(x => x.AppType == ApplicationType.UnknownLink).ToList(), "unknown");
+            WriteDesktopAppCategoryThatDoesntCount(tc, ThirdPartyDeskItems.Where(x => x.AppType == ApplicationType.UWPApp).ToList(), "UWP");
 
             tc.AddMessage(new Message(""));
             // Only Win32NonPersistedApp and WebLink items count toward the desktop limit. Content
