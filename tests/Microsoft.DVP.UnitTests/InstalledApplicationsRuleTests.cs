@@ -20,6 +20,15 @@ namespace Microsoft.DVP.UnitTests
             return FindTestcase(RunInstalledApplications(System, Flags), Testcase);
         }
 
+        /// <summary>
+        /// Asserts that the testcase's one result is the pass expected, or else the one failure given.
+        /// </summary>
+        private static void AssertResult(XElement Testcase, string ExpectedPass, string FailureOtherwise)
+        {
+            Assert.Equal(ExpectedPass == null ? new string[0] : new[] { ExpectedPass }, Entries(Testcase, "Pass"));
+            Assert.Equal(ExpectedPass == null ? new[] { FailureOtherwise } : new string[0], Entries(Testcase, "Failure"));
+        }
+
         [Theory]
         [InlineData(5, 0, "The are [5] 3rd party Win32 applications that count in the ratio.  This is less than or equal to the current bypass limit of [5].")]
         [InlineData(6, 5, "The installed UWP app percentage of 50.00 % is greater than or equal to the required percentage of [50.00 %].")]
@@ -35,8 +44,7 @@ namespace Microsoft.DVP.UnitTests
 
             XElement tc = Run(s, "Win32/UWP App Ratio in All Apps");
 
-            Assert.Equal(ExpectedPass == null ? new string[0] : new[] { ExpectedPass }, Entries(tc, "Pass"));
-            Assert.Equal(ExpectedPass == null ? new[] { "The installed UWP app percentage of [45.45 %] is less than the required percentage of [50.00 %]." } : new string[0], Entries(tc, "Failure"));
+            AssertResult(tc, ExpectedPass, "The installed UWP app percentage of [45.45 %] is less than the required percentage of [50.00 %].");
         }
 
         [Fact]
@@ -72,8 +80,7 @@ namespace Microsoft.DVP.UnitTests
 
             XElement tc = Run(s, "Applications pinned to Start");
 
-            Assert.Equal(ExpectedPass == null ? new string[0] : new[] { ExpectedPass }, Entries(tc, "Pass"));
-            Assert.Equal(ExpectedPass == null ? new[] { "The calculated tile area is [0.00 %], which is less than the requirement of [75.00 %]" } : new string[0], Entries(tc, "Failure"));
+            AssertResult(tc, ExpectedPass, "The calculated tile area is [0.00 %], which is less than the requirement of [75.00 %]");
         }
 
         [Fact]
@@ -108,8 +115,7 @@ namespace Microsoft.DVP.UnitTests
 
             XElement tc = Run(s, "LinkedIn is Installed");
 
-            Assert.Equal(ExpectedPass == null ? new string[0] : new[] { ExpectedPass }, Entries(tc, "Pass"));
-            Assert.Equal(ExpectedPass == null ? new[] { "LinkedIn is not installed on a Windows SKU that requires it." } : new string[0], Entries(tc, "Failure"));
+            AssertResult(tc, ExpectedPass, "LinkedIn is not installed on a Windows SKU that requires it.");
         }
 
         /// <summary>
