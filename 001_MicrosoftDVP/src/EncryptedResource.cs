@@ -31,7 +31,10 @@ namespace Microsoft.DVP
 
         internal static XmlDocument LoadEncryptedXmlDocument(string FilePath)
         { 
-            return LoadEncryptedXmlDocument(File.OpenRead(FilePath));
+            using (Stream xmlFile = File.OpenRead(FilePath))
+            {
+                return LoadEncryptedXmlDocument(xmlFile);
+            }
         }
 
     } //class EncryptedResource

@@ -242,9 +242,11 @@ namespace Microsoft.DVP
             xsltReader = XmlReader.Create(xsltStream);
 
             xmlWT = XmlWriter.Create(sb);
-            xmlRT = XmlReader.Create(File.OpenRead(XmlFilePath));
-            xslt.Load(xsltReader);
-            xslt.Transform(xmlRT, xmlWT);
+            using (xmlRT = XmlReader.Create(File.OpenRead(XmlFilePath), new XmlReaderSettings { CloseInput = true }))
+            {
+                xslt.Load(xsltReader);
+                xslt.Transform(xmlRT, xmlWT);
+            }
 
             xmlDoc.LoadXml(sb.ToString());
 

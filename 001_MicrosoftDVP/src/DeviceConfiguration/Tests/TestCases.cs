@@ -1334,9 +1334,9 @@ namespace Microsoft.DVP.DeviceConfiguration.Tests
 
             // The ratio is Store tile area over Store plus Win32 tile area, measured in tile units
             // rather than tile counts. Example: Store tiles of 8 units and Win32 tiles of 4 units
-            // give 8 / 12 = 0.667, which fails against 0.75. Both areas are zero only when no tile
-            // was summed.
-            UWPAppPercentage = Convert.ToSingle(ThirdPartyStoreTileSurfaceArea) / (Convert.ToSingle(ThirdPartyWin32TileSurfaceArea) + ThirdPartyStoreTileSurfaceArea);
+            // give 8 / 12 = 0.667, which fails against 0.75. Both areas are zero when only web links
+            // pass the bypass; the Store share is then zero, which fails.
+            UWPAppPercentage = (ThirdPartyWin32TileSurfaceArea + ThirdPartyStoreTileSurfaceArea) == 0 ? 0 : Convert.ToSingle(ThirdPartyStoreTileSurfaceArea) / (Convert.ToSingle(ThirdPartyWin32TileSurfaceArea) + ThirdPartyStoreTileSurfaceArea);
 
             if (UWPAppPercentage < requiredUWPAppPercentage)
             {
