@@ -164,7 +164,7 @@ namespace Microsoft.DVP.DeviceConfiguration.Tests
             foreach (Win32Application app in MicrosoftAppsWin32)
             {
                 tc.AddMessage(new Message("\t{0}: {1}",
-                                               new MessageParameter("AppIndex", (appCount).ToString(Utilities.GetFormatProvider()).PadLeft(2, ' ')),
+                                               new MessageParameter("AppIndex", appCount.ToString(Utilities.GetFormatProvider()).PadLeft(2, ' ')),
                                                new MessageParameter("MicrosoftWin32AppName", app.ApplicationName),
                                                new MessageParameter("MicrosoftWin32AppID", app.AppID)));
                 appCount += 1;
@@ -182,15 +182,15 @@ namespace Microsoft.DVP.DeviceConfiguration.Tests
                 foreach (Win32Application app in ThirdPartyWin32)
                 {
                     tc.AddMessage(new Message("\t{0}: {1}",
-                                              new MessageParameter("AppIndex", (appCount).ToString(Utilities.GetFormatProvider()).PadLeft(2, ' ')),
+                                              new MessageParameter("AppIndex", appCount.ToString(Utilities.GetFormatProvider()).PadLeft(2, ' ')),
                                               new MessageParameter("ThirdPartyWin32AppName", app.ApplicationName),
                                               new MessageParameter("ThirdPartyWin32AppID", app.AppID)));
                     if (ThirdPartyWin32Dups.ContainsKey(app))
                     {
                         tc.AddMessage(new Message("\t\tNote:  The folowing duplicate applications were detected (and do not count):"));
-                        foreach (Win32Application dupAppnames in ThirdPartyWin32Dups[app])
+                        foreach (Win32Application duplicateApp in ThirdPartyWin32Dups[app])
                         {
-                            tc.AddMessage(new Message("\t\t\t{0}", new MessageParameter("ThirdPartyDuplicateAppName", dupAppnames.ApplicationName)));
+                            tc.AddMessage(new Message("\t\t\t{0}", new MessageParameter("ThirdPartyDuplicateAppName", duplicateApp.ApplicationName)));
                         }
                     }
 
@@ -210,7 +210,7 @@ namespace Microsoft.DVP.DeviceConfiguration.Tests
                 foreach (Win32Application app in ThirdPartyWin32exempt.Keys)
                 {
                     tc.AddMessage(new Message("\t{0}: {1}",
-                                              new MessageParameter("AppIndex", (appCount).ToString(Utilities.GetFormatProvider()).PadLeft(2, ' ')),
+                                              new MessageParameter("AppIndex", appCount.ToString(Utilities.GetFormatProvider()).PadLeft(2, ' ')),
                                               new MessageParameter("ThirdPartyExemptWin32AppName", app.ApplicationName),
                                               new MessageParameter("ThirdPartyExemptWin32AppID", app.AppID)));
                     exemption = ThirdPartyWin32exempt[app];
@@ -260,7 +260,7 @@ namespace Microsoft.DVP.DeviceConfiguration.Tests
             foreach (UWPApplication app in MicrosoftAppsUWP)
             {
                 tc.AddMessage(new Message("\t{0}: {1}",
-                                              new MessageParameter("AppIndex", (appCount).ToString(Utilities.GetFormatProvider()).PadLeft(2, ' ')),
+                                              new MessageParameter("AppIndex", appCount.ToString(Utilities.GetFormatProvider()).PadLeft(2, ' ')),
                                               new MessageParameter("MicrosoftUWPAppName", app.ApplicationName),
                                               new MessageParameter("MicrosoftUWPAppID", app.AppID)));
                 appCount += 1;
@@ -279,7 +279,7 @@ namespace Microsoft.DVP.DeviceConfiguration.Tests
                 foreach (UWPApplication app in ThirdPartyUWP)
                 {
                     tc.AddMessage(new Message("\t{0}: {1}",
-                                              new MessageParameter("AppIndex", (appCount).ToString(Utilities.GetFormatProvider()).PadLeft(2, ' ')),
+                                              new MessageParameter("AppIndex", appCount.ToString(Utilities.GetFormatProvider()).PadLeft(2, ' ')),
                                               new MessageParameter("ThirdPartyUWPAppName", app.ApplicationName),
                                               new MessageParameter("ThirdPartyUWPAppID", app.AppID)));
                     appCount += 1;
@@ -483,7 +483,7 @@ namespace Microsoft.DVP.DeviceConfiguration.Tests
                 int appCount = 1;
                 foreach (Configuration.Applications.Application item in Win32OrWebsite)
                 {
-                    tc.AddMessage(new Message("\t\t{0}: {1}", new MessageParameter("AppIndex", (appCount).ToString(Utilities.GetFormatProvider()).PadLeft(2, ' ')),
+                    tc.AddMessage(new Message("\t\t{0}: {1}", new MessageParameter("AppIndex", appCount.ToString(Utilities.GetFormatProvider()).PadLeft(2, ' ')),
                                               new MessageParameter("AppName", item.ApplicationName)));
                     appCount += 1;
                 }
@@ -648,10 +648,10 @@ namespace Microsoft.DVP.DeviceConfiguration.Tests
 
             // Home-and-more and subscription kinds are dropped from the Win32, UWP and
             // Click-to-Run lists. The mobile list is taken unfiltered.
-            OfficeInstancesWin32 = SystemConfig.AppInventory.OfficeApps.Win32OfficeApps.Where(x => x.AppKind != OfficeApplication.HomeAndMore && !(x.AppKind == OfficeApplication.Office365)).ToList();
-            OfficeInstancesUWP = SystemConfig.AppInventory.OfficeApps.UWPOfficeApps.Where(x => x.AppKind != OfficeApplication.HomeAndMore && !(x.AppKind == OfficeApplication.Office365)).ToList();
+            OfficeInstancesWin32 = SystemConfig.AppInventory.OfficeApps.Win32OfficeApps.Where(x => x.AppKind != OfficeApplication.HomeAndMore && x.AppKind != OfficeApplication.Office365).ToList();
+            OfficeInstancesUWP = SystemConfig.AppInventory.OfficeApps.UWPOfficeApps.Where(x => x.AppKind != OfficeApplication.HomeAndMore && x.AppKind != OfficeApplication.Office365).ToList();
             OfficeInstancesMobile = SystemConfig.AppInventory.OfficeApps.MobileOfficeApps;
-            OfficeInstancesWin32C2R = SystemConfig.AppInventory.OfficeApps.Win32C2ROfficeApps.Where(x => x.AppKind != OfficeApplication.HomeAndMore && !(x.AppKind == OfficeApplication.Office365)).ToList();
+            OfficeInstancesWin32C2R = SystemConfig.AppInventory.OfficeApps.Win32C2ROfficeApps.Where(x => x.AppKind != OfficeApplication.HomeAndMore && x.AppKind != OfficeApplication.Office365).ToList();
 
             double MobileMinimumScreenSize = 9.9;
             double MobileMaximumScreenSize = 10.3;
@@ -706,7 +706,7 @@ namespace Microsoft.DVP.DeviceConfiguration.Tests
                 foreach (OfficeApp office in OfficeInstancesWin32C2R)
                 {
                     tc.AddMessage(new Message("\t\t{0}: {1}",
-                                  new MessageParameter("OfficeAppIndex", (OfficeInstanceCount)),
+                                  new MessageParameter("OfficeAppIndex", OfficeInstanceCount),
                                   new MessageParameter("OfficeAppName", office.AppKind.ToString())));
                     OfficeInstanceCount += 1;
                 }
@@ -719,7 +719,7 @@ namespace Microsoft.DVP.DeviceConfiguration.Tests
                 foreach (OfficeApp office in OfficeInstancesWin32)
                 {
                     tc.AddMessage(new Message("\t\t{0}: {1}",
-                                  new MessageParameter("OfficeAppIndex", (OfficeInstanceCount)),
+                                  new MessageParameter("OfficeAppIndex", OfficeInstanceCount),
                                   new MessageParameter("OfficeAppName", office.AppKind.ToString())));
                     OfficeInstanceCount += 1;
                 }
@@ -732,7 +732,7 @@ namespace Microsoft.DVP.DeviceConfiguration.Tests
                 foreach (OfficeApp office in OfficeInstancesUWP)
                 {
                     tc.AddMessage(new Message("\t\t{0}: {1}",
-                                  new MessageParameter("OfficeAppIndex", (OfficeInstanceCount)),
+                                  new MessageParameter("OfficeAppIndex", OfficeInstanceCount),
                                   new MessageParameter("OfficeAppName", office.AppKind.ToString())));
                     OfficeInstanceCount += 1;
                 }
@@ -745,7 +745,7 @@ namespace Microsoft.DVP.DeviceConfiguration.Tests
                 foreach (OfficeApp office in OfficeInstancesMobile)
                 {
                     tc.AddMessage(new Message("\t\t{0}: {1}",
-                                  new MessageParameter("OfficeAppIndex", (OfficeInstanceCount)),
+                                  new MessageParameter("OfficeAppIndex", OfficeInstanceCount),
                                   new MessageParameter("OfficeAppName", office.AppKind.ToString())));
                     OfficeInstanceCount += 1;
                 }
@@ -863,11 +863,11 @@ namespace Microsoft.DVP.DeviceConfiguration.Tests
             List<OfficeApp> OfficeInstancesWin32, OfficeInstancesUWP, OfficeInstancesMobile, OfficeInstancesWin32C2R;
             int OfficeInstanceCount = 0;
 
-            OfficeInstancesWin32 = SystemConfig.AppInventory.OfficeApps.Win32OfficeApps.Where(x => x.AppKind != OfficeApplication.HomeAndMore && !(x.AppKind == OfficeApplication.Office365)).ToList();
-            OfficeInstancesUWP = SystemConfig.AppInventory.OfficeApps.UWPOfficeApps.Where(x => x.AppKind != OfficeApplication.HomeAndMore && !(x.AppKind == OfficeApplication.Office365)).ToList();
+            OfficeInstancesWin32 = SystemConfig.AppInventory.OfficeApps.Win32OfficeApps.Where(x => x.AppKind != OfficeApplication.HomeAndMore && x.AppKind != OfficeApplication.Office365).ToList();
+            OfficeInstancesUWP = SystemConfig.AppInventory.OfficeApps.UWPOfficeApps.Where(x => x.AppKind != OfficeApplication.HomeAndMore && x.AppKind != OfficeApplication.Office365).ToList();
             OfficeInstancesMobile = SystemConfig.AppInventory.OfficeApps.MobileOfficeApps;
 
-            OfficeInstancesWin32C2R = SystemConfig.AppInventory.OfficeApps.Win32C2ROfficeApps.Where(x => x.AppKind != OfficeApplication.HomeAndMore && !(x.AppKind == OfficeApplication.Office365)).ToList();
+            OfficeInstancesWin32C2R = SystemConfig.AppInventory.OfficeApps.Win32C2ROfficeApps.Where(x => x.AppKind != OfficeApplication.HomeAndMore && x.AppKind != OfficeApplication.Office365).ToList();
 
             Requirement req = logfile.AddRequirement("Office",
                                                      "(a)\tPreinstall Office Product, that corresponds to the appropriate Windows release, either with or without an Office perpetual or Office 365 subscription license.");
@@ -891,7 +891,7 @@ namespace Microsoft.DVP.DeviceConfiguration.Tests
                 foreach (OfficeApp office in OfficeInstancesWin32C2R)
                 {
                     tc.AddMessage(new Message("\t\t{0}: {1}",
-                                  new MessageParameter("OfficeAppIndex", (OfficeInstanceCount)),
+                                  new MessageParameter("OfficeAppIndex", OfficeInstanceCount),
                                   new MessageParameter("OfficeAppName", office.AppKind.ToString())));
                     OfficeInstanceCount += 1;
                 }
@@ -904,7 +904,7 @@ namespace Microsoft.DVP.DeviceConfiguration.Tests
                 foreach (OfficeApp office in OfficeInstancesWin32)
                 {
                     tc.AddMessage(new Message("\t\t{0}: {1}",
-                                  new MessageParameter("OfficeAppIndex", (OfficeInstanceCount)),
+                                  new MessageParameter("OfficeAppIndex", OfficeInstanceCount),
                                   new MessageParameter("OfficeAppName", office.AppKind.ToString())));
                     OfficeInstanceCount += 1;
                 }
@@ -917,7 +917,7 @@ namespace Microsoft.DVP.DeviceConfiguration.Tests
                 foreach (OfficeApp office in OfficeInstancesUWP)
                 {
                     tc.AddMessage(new Message("\t\t{0}: {1}",
-                                  new MessageParameter("OfficeAppIndex", (OfficeInstanceCount)),
+                                  new MessageParameter("OfficeAppIndex", OfficeInstanceCount),
                                   new MessageParameter("OfficeAppName", office.AppKind.ToString())));
                     OfficeInstanceCount += 1;
                 }
@@ -930,7 +930,7 @@ namespace Microsoft.DVP.DeviceConfiguration.Tests
                 foreach (OfficeApp office in OfficeInstancesMobile)
                 {
                     tc.AddMessage(new Message("\t\t{0}: {1}",
-                                  new MessageParameter("OfficeAppIndex", (OfficeInstanceCount)),
+                                  new MessageParameter("OfficeAppIndex", OfficeInstanceCount),
                                   new MessageParameter("OfficeAppName", office.AppKind.ToString())));
                     OfficeInstanceCount += 1;
                 }
@@ -1099,7 +1099,7 @@ namespace Microsoft.DVP.DeviceConfiguration.Tests
                 foreach (AppTile tile in tempAppList)
                 {
                     tc.AddMessage(new Message("{0}: {1}",
-                        new MessageParameter("AppIndex", (AppCount).ToString(Utilities.GetFormatProvider()).PadLeft(2, ' ')),
+                        new MessageParameter("AppIndex", AppCount.ToString(Utilities.GetFormatProvider()).PadLeft(2, ' ')),
                         new MessageParameter("AppName", tile.TileApplication.ApplicationName)));
                     tc.AddMessage(new Message("\tGroup Name: {0}",
                         new MessageParameter("GroupName", tile.TileGroupName),
@@ -1134,7 +1134,7 @@ namespace Microsoft.DVP.DeviceConfiguration.Tests
                 foreach (AppTile tile in tempAppList)
                 {
                     tc.AddMessage(new Message("{0}: {1}",
-                        new MessageParameter("AppIndex", (AppCount).ToString(Utilities.GetFormatProvider()).PadLeft(2, ' ')),
+                        new MessageParameter("AppIndex", AppCount.ToString(Utilities.GetFormatProvider()).PadLeft(2, ' ')),
                         new MessageParameter("AppName", tile.TileApplication.ApplicationName)));
                     tc.AddMessage(new Message("\tGroup Name: {0}",
                         new MessageParameter("GroupName", tile.TileGroupName),
@@ -1162,7 +1162,7 @@ namespace Microsoft.DVP.DeviceConfiguration.Tests
                 {
                     exemption = ThirdPartyAppsExempt[tile];
                     tc.AddMessage(new Message("{0}: {1}",
-                        new MessageParameter("AppIndex", (AppCount).ToString(Utilities.GetFormatProvider()).PadLeft(2, ' ')),
+                        new MessageParameter("AppIndex", AppCount.ToString(Utilities.GetFormatProvider()).PadLeft(2, ' ')),
                         new MessageParameter("AppName", tile.TileApplication.ApplicationName)));
                     tc.AddMessage(new Message("\tGroup Name: {0}",
                         new MessageParameter("GroupName", tile.TileGroupName),
@@ -1202,7 +1202,7 @@ namespace Microsoft.DVP.DeviceConfiguration.Tests
                 // Microsoft tiles fall back to the app ID when the name is null or empty, so
                 // unnamed system tiles still show something readable.
                 tc.AddMessage(new Message("\t{0}: {1}",
-                    new MessageParameter("AppIndex", (AppCount).ToString(Utilities.GetFormatProvider()).PadLeft(2, ' ')),
+                    new MessageParameter("AppIndex", AppCount.ToString(Utilities.GetFormatProvider()).PadLeft(2, ' ')),
                     new MessageParameter("AppName", string.IsNullOrEmpty(tile.TileApplication.ApplicationName) ? tile.TileApplication.AppID : tile.TileApplication.ApplicationName)));
                 AppCount += 1;
             }
@@ -1219,7 +1219,7 @@ namespace Microsoft.DVP.DeviceConfiguration.Tests
                 {
 
                     tc.AddMessage(new Message("\t{0}: {1}",
-                        new MessageParameter("AppIndex", (AppCount).ToString(Utilities.GetFormatProvider()).PadLeft(2, ' ')),
+                        new MessageParameter("AppIndex", AppCount.ToString(Utilities.GetFormatProvider()).PadLeft(2, ' ')),
                         new MessageParameter("AppName", tile.TileApplication.ApplicationName)));
                     AppCount += 1;
                 }
@@ -1236,7 +1236,7 @@ namespace Microsoft.DVP.DeviceConfiguration.Tests
                 {
 
                     tc.AddMessage(new Message("\t{0}: {1}",
-                        new MessageParameter("AppIndex", (AppCount).ToString(Utilities.GetFormatProvider()).PadLeft(2, ' ')),
+                        new MessageParameter("AppIndex", AppCount.ToString(Utilities.GetFormatProvider()).PadLeft(2, ' ')),
                         new MessageParameter("AppName", tile.TileApplication.ApplicationName)));
                     AppCount += 1;
                 }
@@ -1254,7 +1254,7 @@ namespace Microsoft.DVP.DeviceConfiguration.Tests
                 {
 
                     tc.AddMessage(new Message("\t{0}: {1}",
-                        new MessageParameter("AppIndex", (AppCount).ToString(Utilities.GetFormatProvider()).PadLeft(2, ' ')),
+                        new MessageParameter("AppIndex", AppCount.ToString(Utilities.GetFormatProvider()).PadLeft(2, ' ')),
                         new MessageParameter("AppName", tile.TileApplication.ApplicationName)));
                     AppCount += 1;
                 }
@@ -1271,7 +1271,7 @@ namespace Microsoft.DVP.DeviceConfiguration.Tests
                 {
 
                     tc.AddMessage(new Message("\t{0}: {1}",
-                        new MessageParameter("AppIndex", (AppCount).ToString(Utilities.GetFormatProvider()).PadLeft(2, ' ')),
+                        new MessageParameter("AppIndex", AppCount.ToString(Utilities.GetFormatProvider()).PadLeft(2, ' ')),
                         new MessageParameter("AppName", tile.TileApplication.ApplicationName)));
                     AppCount += 1;
                 }
@@ -1432,7 +1432,7 @@ namespace Microsoft.DVP.DeviceConfiguration.Tests
                 int appCount = 1;
                 foreach (Configuration.Applications.Application item in Win32)
                 {
-                    tc.AddMessage(new Message("\t\t{0}: {1}", new MessageParameter("AppIndex", (appCount).ToString(Utilities.GetFormatProvider()).PadLeft(2, ' ')),
+                    tc.AddMessage(new Message("\t\t{0}: {1}", new MessageParameter("AppIndex", appCount.ToString(Utilities.GetFormatProvider()).PadLeft(2, ' ')),
                                               new MessageParameter("AppName", item.ApplicationName)));
                     appCount += 1;
                 }
